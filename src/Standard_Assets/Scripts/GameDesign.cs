@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class GameDesign : MonoBehaviour {
+	public GameObject HUD, GameFailPanel, GameCompletePanel;
+}
