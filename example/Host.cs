@@ -79,7 +79,7 @@ public static class Host {
 
 	public static string Do (string line) {
 		var w = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
-		var n = w.Skip (1).Select (s => float.TryParse (s, NumberStyles.Float, CultureInfo.InvariantCulture, out var f) ? f : float.NaN).ToArray ();
+		var n = w.Skip (1).Select (s => float.TryParse (s, CultureInfo.InvariantCulture, out var f) ? f : float.NaN).ToArray ();
 		bool numbers = n.All (float.IsFinite);
 		switch (w.FirstOrDefault ()) {
 		case "click" when menu != null && w.Length == 2: menu.MenuUI (w[1]); break;

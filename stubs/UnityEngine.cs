@@ -52,12 +52,10 @@ namespace UnityEngine {
 
 	public static class Mathf {
 		public static float Asin (float f) => MathF.Asin (f);
-		public static float Clamp (float value, float min, float max) => Math.Max (min, Math.Min (max, value));
+		public static float Clamp (float value, float min, float max) => Math.Clamp (value, min, max);
 	}
 
-	public class MissingComponentException : Exception {
-		public MissingComponentException (string message) : base (message) { }
-	}
+	public class MissingComponentException : Exception { public MissingComponentException (string message) : base (message) { } }
 
 	public class GameObject {
 		public string name, tag = "Untagged";
@@ -75,9 +73,7 @@ namespace UnityEngine {
 		public bool TryGetComponent<T> (out T component) { component = components.OfType<T> ().FirstOrDefault (); return component != null; }
 		public T GetComponent<T> () => TryGetComponent (out T c) ? c : throw new MissingComponentException ($"No {typeof (T).Name} on {name}");
 		public T GetComponentInParent<T> () => TryGetComponent (out T c) || transform.parent == null ? GetComponent<T> () : transform.parent.gameObject.GetComponentInParent<T> ();
-		public void SendMessage (string methodName, object value) {
-			foreach (var b in components.OfType<MonoBehaviour> ().ToList ()) Engine.Call (b, methodName, value);
-		}
+		public void SendMessage (string methodName, object value) => behaviours.ToList ().ForEach (b => Engine.Call (b, methodName, value));
 		internal IEnumerable<MonoBehaviour> behaviours => components.OfType<MonoBehaviour> ();
 	}
 
@@ -99,9 +95,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public class Behaviour : Component {
-		public bool enabled = true;
-	}
+	public class Behaviour : Component { public bool enabled = true; }
 
 	public class MonoBehaviour : Behaviour {
 		internal bool started;
@@ -112,10 +106,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public class WaitForSeconds {
-		public float seconds;
-		public WaitForSeconds (float seconds) { this.seconds = seconds; }
-	}
+	public class WaitForSeconds { public float seconds; public WaitForSeconds (float seconds) { this.seconds = seconds; } }
 
 	public class Animator : Behaviour { }
 	public class Camera : Behaviour { public float orthographicSize; public int pixelWidth, pixelHeight; }
@@ -138,9 +129,7 @@ namespace UnityEngine {
 		public static bool GetKeyUp (KeyCode key) => up == key;
 	}
 
-	public static class Time {
-		public static float deltaTime, timeScale = 1;
-	}
+	public static class Time { public static float deltaTime, timeScale = 1; }
 
 	public static class PlayerPrefs {
 		static readonly Dictionary<string, int> ints = new Dictionary<string, int> ();
@@ -148,9 +137,7 @@ namespace UnityEngine {
 		public static void SetInt (string key, int value) { ints[key] = value; }
 	}
 
-	public static class AudioListener {
-		public static bool pause;
-	}
+	public static class AudioListener { public static bool pause; }
 
 	public static class Application {
 		public static event Action quitting;
@@ -195,7 +182,5 @@ namespace UnityEngine.UI {
 }
 
 namespace UnityEngine.SceneManagement {
-	public static class SceneManager {
-		public static void LoadSceneAsync (string sceneName) { Engine.sceneToLoad = sceneName; }
-	}
+	public static class SceneManager { public static void LoadSceneAsync (string sceneName) { Engine.sceneToLoad = sceneName; } }
 }
