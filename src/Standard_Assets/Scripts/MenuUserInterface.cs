@@ -27,7 +27,7 @@ public class MenuUserInterface : MonoBehaviour {
 		Level = 1;
 		CarSelected = 1;
 		Time.timeScale = 1;
-		for (int i = 0; i <= PlayerPrefs.GetInt ("levels"); i++) {
+		for (int i = 0; i <= PlayerPrefs.GetInt ("levels") && i < LevelsToiteract.Count; i++) {
 			LevelsToiteract [i].interactable = true;
 		}
 
