@@ -1,4 +1,4 @@
-// Host: plays Unity's part: builds the scenes, runs frames, hands the player's commands to the scripts, prints what the screen shows.
+// Host: plays Unity's part: the scenes, the frames, the player's commands, what the screen shows.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -19,8 +19,7 @@ public static class Host {
 
 	public static void Load (string scene) {
 		Engine.Clear ();
-		menu = null;
-		car = obstacle = finish = mapCamera = null;
+		(menu, car, obstacle, finish, mapCamera) = (null, null, null, null, null);
 		if (scene == "Menu") {
 			menu = Make ("MenuUserInterface").AddComponent<MenuUserInterface> ();
 			menu.MenuPanel = Make ("MenuPanel");
@@ -36,12 +35,12 @@ public static class Host {
 			menu.Lock = Make ("Lock", true, menu.ShowroomPanel);
 			menu.LevelNeededTounlock = menu.Lock.AddComponent<Text> ();
 			menu.cam = Make ("Camera");
-			var cars = Enumerable.Range (1, 6).Select (i => Make ("Car" + i, true, menu.ShowRoom)).ToArray ();
-			for (int i = 0; i < 6; i++) {
-				cars[i].transform.position = new Vector3 (10 * (i + 1), 0, 5);
-				cars[i].transform.rotation = Quaternion.Euler (new Vector3 (0, 60 * i, 0));
+			GameObject Car (int i) {
+				var car = Make ("Car" + i, true, menu.ShowRoom);
+				(car.transform.position, car.transform.rotation) = (new Vector3 (10 * i, 0, 5), Quaternion.Euler (new Vector3 (0, 60 * i, 0)));
+				return car;
 			}
-			(menu.car1, menu.car2, menu.car3, menu.car4, menu.car5, menu.car6) = (cars[0], cars[1], cars[2], cars[3], cars[4], cars[5]);
+			(menu.car1, menu.car2, menu.car3, menu.car4, menu.car5, menu.car6) = (Car (1), Car (2), Car (3), Car (4), Car (5), Car (6));
 			menu.MusicOn = Make ("MusicOn", true, menu.MenuPanel);
 			menu.MusicOff = Make ("MusicOff", true, menu.MenuPanel);
 		} else {
@@ -50,18 +49,15 @@ public static class Host {
 			design.HUD = Make ("HUD");
 			design.GameFailPanel = Make ("GameFailPanel", false);
 			design.GameCompletePanel = Make ("GameCompletePanel", false);
-			car = Make ("Car");
-			car.layer = 2;
+			car = new GameObject ("Car") { layer = 2 };
 			var rules = car.AddComponent<Obstacles> ();
 			rules.Scripts = scripts;
 			rules.materialToAssign = new Material { name = "Warning" };
 			car.AddComponent<RCCCarControllerV2> ();
-			obstacle = Make ("Obstacle");
-			obstacle.tag = "obstacle";
+			obstacle = new GameObject ("Obstacle") { tag = "obstacle" };
 			obstacle.AddComponent<Renderer> ().material = new Material { name = "Cone" };
 			obstacle.AddComponent<Animator> ();
-			finish = Make ("Finish");
-			finish.tag = "finish";
+			finish = new GameObject ("Finish") { tag = "finish" };
 			finish.AddComponent<Collider> ();
 			mapCamera = Make ("MapCamera");
 			var camera = mapCamera.AddComponent<Camera> ();
@@ -88,8 +84,8 @@ public static class Host {
 		case "touch" when numbers && n.Length <= 4 && n.Length % 2 == 0:
 			Input.touches = Enumerable.Range (0, n.Length / 2).Select (i => new Touch { position = new Vector2 (n[2 * i], n[2 * i + 1]) }).ToArray ();
 			break;
-		case "finish" when car != null && w.Length == 1: car.SendMessage ("OnTriggerEnter", finish.GetComponent<Collider> ()); break;
-		case "crash" when car != null && w.Length == 1: car.SendMessage ("OnCollisionEnter", new Collision { gameObject = obstacle }); break;
+		case "finish" when car != null: car.SendMessage ("OnTriggerEnter", finish.GetComponent<Collider> ()); break;
+		case "crash" when car != null: car.SendMessage ("OnCollisionEnter", new Collision { gameObject = obstacle }); break;
 		case "wait" when numbers && n.Length == 1 && n[0] >= 0:
 			for (int i = 1; i < Math.Round (n[0] * 30); i++) Frame ();
 			break;
@@ -103,11 +99,10 @@ public static class Host {
 	static bool Shown (Transform t) => t == null || t.gameObject.activeSelf && Shown (t.parent);
 
 	public static string State () {
-		var shown = string.Join (" ", Engine.objects.Where (o => Shown (o.transform)).Select (o => o.name));
+		var shown = "active: " + string.Join (" ", Engine.objects.Where (o => Shown (o.transform)).Select (o => o.name));
 		if (menu != null)
-			return $"active: {shown}\nmenu: car {MenuUserInterface.CarSelected}, lock \"{menu.LevelNeededTounlock.text}\", camera {menu.cam.transform.position}, levels {PlayerPrefs.GetInt ("levels")}, unlocked {menu.LevelsToiteract.Count (b => b.interactable)}, audio {(AudioListener.pause ? "paused" : "on")}";
-		var camera = mapCamera.GetComponent<Camera> ();
-		return $"active: {shown}\ngame: level {MenuUserInterface.Level}, obstacle {obstacle.GetComponent<Renderer> ().material.name}, mass {(obstacle.TryGetComponent (out Rigidbody body) ? body.mass.ToString () : "none")}, animator {(obstacle.GetComponent<Animator> ().enabled ? "on" : "off")}, car {(car.GetComponent<RCCCarControllerV2> ().stopped ? "stopped" : "driving")}, levels {PlayerPrefs.GetInt ("levels")}, map camera {mapCamera.transform.position} size {camera.orthographicSize:0.00}";
+			return $"{shown}\nmenu: car {MenuUserInterface.CarSelected}, lock \"{menu.LevelNeededTounlock.text}\", camera {menu.cam.transform.position}, levels {PlayerPrefs.GetInt ("levels")}, unlocked {menu.LevelsToiteract.Count (b => b.interactable)}, audio {(AudioListener.pause ? "off" : "on")}";
+		return $"{shown}\ngame: level {MenuUserInterface.Level}, obstacle {obstacle.GetComponent<Renderer> ().material.name}, mass {(obstacle.TryGetComponent (out Rigidbody body) ? body.mass.ToString () : "none")}, animator on {obstacle.GetComponent<Animator> ().enabled}, car stopped {car.GetComponent<RCCCarControllerV2> ().stopped}, levels {PlayerPrefs.GetInt ("levels")}, map camera {mapCamera.transform.position} size {mapCamera.GetComponent<Camera> ().orthographicSize}";
 	}
 
 	static void Main () {

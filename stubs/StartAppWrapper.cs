@@ -8,7 +8,7 @@ namespace StartApp {
 		public static bool onBackPressed (string gameObjectName) {
 			if (!loaded) return false;
 			loaded = false;
-			Console.WriteLine ("StartApp: ad shown on back from " + gameObjectName);
+			Console.WriteLine ("StartApp: ad shown");
 			return true;
 		}
 	}

@@ -1,4 +1,4 @@
-// Stand-in for Unity: only the members the four scripts and the host call, with real math and a small frame driver (Engine) for the host.
+// Stand-in for Unity: the members the scripts and the host call, with real math and a frame driver (Engine).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -43,8 +43,8 @@ namespace UnityEngine {
 		public static Quaternion Euler (Vector3 e) => Axis (e.y, 0, 1, 0) * Axis (e.x, 1, 0, 0) * Axis (e.z, 0, 0, 1);
 		public static Quaternion Lerp (Quaternion a, Quaternion b, float t) {
 			t = Mathf.Clamp (t, 0f, 1f);
-			float s = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w < 0 ? -t : t;
-			var q = new Quaternion (a.x * (1 - t) + b.x * s, a.y * (1 - t) + b.y * s, a.z * (1 - t) + b.z * s, a.w * (1 - t) + b.w * s);
+			float s = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w < 0 ? -t : t, u = 1 - t;
+			var q = new Quaternion (a.x * u + b.x * s, a.y * u + b.y * s, a.z * u + b.z * s, a.w * u + b.w * s);
 			float n = MathF.Sqrt (q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
 			return new Quaternion (q.x / n, q.y / n, q.z / n, q.w / n);
 		}
@@ -55,14 +55,14 @@ namespace UnityEngine {
 		public static float Clamp (float value, float min, float max) => Math.Clamp (value, min, max);
 	}
 
-	public class MissingComponentException : Exception { public MissingComponentException (string message) : base (message) { } }
+	public class MissingComponentException : Exception { }
 
 	public class GameObject {
 		public string name, tag = "Untagged";
 		public int layer;
 		public bool activeSelf { get; private set; } = true;
 		public Transform transform;
-		readonly List<Component> components = new List<Component> ();
+		readonly List<Component> components = new ();
 		public GameObject (string name) { this.name = name; transform = AddComponent<Transform> (); Engine.objects.Add (this); }
 		public void SetActive (bool value) { activeSelf = value; }
 		public T AddComponent<T> () where T : Component, new() {
@@ -71,7 +71,7 @@ namespace UnityEngine {
 			return c;
 		}
 		public bool TryGetComponent<T> (out T component) { component = components.OfType<T> ().FirstOrDefault (); return component != null; }
-		public T GetComponent<T> () => TryGetComponent (out T c) ? c : throw new MissingComponentException ($"No {typeof (T).Name} on {name}");
+		public T GetComponent<T> () => TryGetComponent (out T c) ? c : throw new MissingComponentException ();
 		public T GetComponentInParent<T> () => TryGetComponent (out T c) || transform.parent == null ? GetComponent<T> () : transform.parent.gameObject.GetComponentInParent<T> ();
 		public void SendMessage (string methodName, object value) => behaviours.ToList ().ForEach (b => Engine.Call (b, methodName, value));
 		internal IEnumerable<MonoBehaviour> behaviours => components.OfType<MonoBehaviour> ();
@@ -121,7 +121,7 @@ namespace UnityEngine {
 	public struct Touch { public Vector2 position; }
 
 	public static class Input {
-		public static Touch[] touches = new Touch[0];
+		public static Touch[] touches = { };
 		public static KeyCode? down, up;
 		public static int touchCount => touches.Length;
 		public static Touch GetTouch (int index) => touches[index];
@@ -132,7 +132,7 @@ namespace UnityEngine {
 	public static class Time { public static float deltaTime, timeScale = 1; }
 
 	public static class PlayerPrefs {
-		static readonly Dictionary<string, int> ints = new Dictionary<string, int> ();
+		static readonly Dictionary<string, int> ints = new ();
 		public static int GetInt (string key) => ints.GetValueOrDefault (key);
 		public static void SetInt (string key, int value) { ints[key] = value; }
 	}
@@ -146,9 +146,9 @@ namespace UnityEngine {
 	}
 
 	public static class Engine {
-		public static readonly List<GameObject> objects = new List<GameObject> ();
+		public static readonly List<GameObject> objects = new ();
 		public static string sceneToLoad;
-		static readonly List<(double due, Action run)> timers = new List<(double, Action)> ();
+		static readonly List<(double due, Action run)> timers = new ();
 		static double time;
 
 		public static void Clear () { objects.Clear (); timers.Clear (); sceneToLoad = null; }

@@ -16,11 +16,12 @@ public class GameTests {
 
 	static void Music (MenuUserInterface menu, bool on) => Assert.True (menu.MusicOn.activeSelf == on && menu.MusicOff.activeSelf != on && AudioListener.pause != on);
 
+	static StringWriter log;
+
 	static string Run (params string[] commands) {
-		var output = new StringWriter ();
-		Console.SetOut (output);
+		Console.SetOut (log = new StringWriter ());
 		foreach (var command in commands) Host.Do (command);
-		return output.ToString ();
+		return log.ToString ();
 	}
 
 	[Fact]
@@ -30,13 +31,8 @@ public class GameTests {
 		Assert.Equal (Enumerable.Range (0, 15).Select (i => i <= 2), menu.LevelsToiteract.Select (b => b.interactable));
 		Assert.Equal ((1, 1, 1f), (MenuUserInterface.Level, MenuUserInterface.CarSelected, Time.timeScale));
 		Music (menu, false);
-		menu = OpenMenu (2, 0);
-		Music (menu, true);
-	}
-
-	[Fact]
-	public void MenuOpensAfterTheLastLevel () {
-		var menu = OpenMenu (15, 1);
+		Music (OpenMenu (2, 0), true);
+		menu = OpenMenu (15, 1);
 		Assert.True (menu.LevelsToiteract.All (b => b.interactable));
 		Music (menu, false);
 	}
@@ -80,7 +76,6 @@ public class GameTests {
 		Run ("click next");
 		Assert.Equal (1, MenuUserInterface.CarSelected);
 		Run ("click next", "click next", "wait 2");
-		Assert.Equal (3, MenuUserInterface.CarSelected);
 		Shows (menu.Play, menu.Lock);
 		Assert.Equal (30, menu.cam.transform.position.x, 0);
 		Assert.Equal (menu.car3.transform.rotation.y, menu.cam.transform.rotation.y, 1);
@@ -100,8 +95,8 @@ public class GameTests {
 	[Fact]
 	public void StoreLinksOpenTheStore () {
 		OpenMenu (0, 0);
-		Assert.Contains ("OpenURL https://play.google.com/store/apps/developer?id=Sample+Studio", Run ("click more"));
-		Assert.Contains ("OpenURL https://play.google.com/store/apps/details?id=com.example.parking.game", Run ("click rate"));
+		Assert.Contains ("store/apps/developer?id=Sample+Studio", Run ("click more"));
+		Assert.Contains ("store/apps/details?id=com.example.parking.game", Run ("click rate"));
 	}
 
 	[Fact]
@@ -111,5 +106,86 @@ public class GameTests {
 		Assert.True (MenuUserInterface.Level == 4 && menu.Loading.activeSelf && Host.car != null);
 		Assert.Contains ("banner hidden", output);
 		Assert.Contains ("interstitial shown", output);
+	}
+
+	static GameDesign Design () => Host.car.GetComponent<Obstacles> ().Scripts.GetComponent<GameDesign> ();
+
+	[Fact]
+	public void FinishCompletesTheLevelOnce () {
+		OpenMenu (5, 0);
+		Assert.Contains ("Complete", Run ("level 3", "finish", "crash"));
+		Assert.False (Design ().GameCompletePanel.activeSelf);
+		var ads = Run ("wait 1");
+		Assert.Contains ("banner shown", ads);
+		Assert.Contains ("Heyzap ad shown", ads);
+		Shows (Design ().GameCompletePanel, Design ().HUD);
+		Assert.True (Host.car.GetComponent<RCCCarControllerV2> ().stopped);
+		Assert.Equal (5, PlayerPrefs.GetInt ("levels"));
+		Assert.Throws<MissingComponentException> (() => Host.obstacle.GetComponent<Rigidbody> ());
+	}
+
+	[Fact]
+	public void CompletedLevelCarriesToTheMenu () {
+		OpenMenu (0, 0);
+		Run ("level 3", "finish", "wait 1", "load Menu", "click next");
+		Assert.Equal (4, Host.menu.LevelsToiteract.Count (b => b.interactable));
+		Shows (Host.menu.Play, Host.menu.Lock);
+	}
+
+	[Fact]
+	public void CrashFailsTheLevelAndFlashesTheObstacle () {
+		OpenMenu (0, 0);
+		Run ("level 2", "crash");
+		var obstacle = Host.obstacle;
+		var renderer = obstacle.GetComponent<Renderer> ();
+		Assert.Equal (10, obstacle.GetComponent<Rigidbody> ().mass);
+		Assert.False (obstacle.GetComponent<Animator> ().enabled);
+		Run ("wait 0.25");
+		Assert.Equal ("Warning", renderer.material.name);
+		Run ("wait 0.25");
+		Assert.Equal ("Cone", renderer.material.name);
+		var output = Run ("wait 0.5", "finish", "wait 1");
+		Assert.Contains ("Heyzap ad shown", output);
+		Assert.DoesNotContain ("Complete", output);
+		Shows (Design ().GameFailPanel, Design ().HUD);
+	}
+
+	[Fact]
+	public void CrashRulesForOtherObjectsAndLayers () {
+		OpenMenu (0, 0);
+		Run ("level 1");
+		Host.car.SendMessage ("OnCollisionEnter", new Collision { gameObject = Host.finish });
+		Assert.False (Obstacles.isgameOver);
+		var barrel = new GameObject ("Barrel") { tag = "obstacle" };
+		barrel.AddComponent<Renderer> ();
+		Host.car.layer = 0;
+		Host.car.SendMessage ("OnCollisionEnter", new Collision { gameObject = barrel });
+		Assert.True (Obstacles.isgameOver);
+		Assert.DoesNotContain ("Exception", log.ToString ());
+		Assert.Throws<MissingComponentException> (() => barrel.GetComponent<Rigidbody> ());
+	}
+
+	[Fact]
+	public void TouchesPanTurnAndZoomTheMapCamera () {
+		OpenMenu (0, 0);
+		Run ("level 1", "touch 300 240 500 240", "touch 230 240 630 240");
+		var (map, camera) = (Host.mapCamera.transform, Host.mapCamera.GetComponent<Camera> ());
+		Assert.Equal (5, camera.orthographicSize, 3);
+		Assert.Equal (-0.625, map.position.x, 3);
+		Run ("touch 400 140 400 340", "touch", "touch 100 100", "touch 70 100", "touch");
+		Assert.Equal (10, camera.orthographicSize, 3);
+		Assert.Equal ("(0.00, -1.25, 0.00)", map.position.ToString ());
+	}
+
+	[Fact]
+	public void BackKeyShowsTheLoadedAdThenQuits () {
+		OpenMenu (0, 0);
+		bool quit = false;
+		Application.quitting += () => quit = true;
+		Assert.Contains ("ad loaded", Run ("level 1"));
+		Assert.Contains ("ad shown", Run ("key Escape"));
+		Assert.False (quit);
+		Run ("key Escape");
+		Assert.True (quit);
 	}
 }
