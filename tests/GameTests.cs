@@ -113,11 +113,11 @@ public class GameTests {
 	[Fact]
 	public void FinishCompletesTheLevelOnce () {
 		OpenMenu (5, 0);
-		Assert.Contains ("Complete", Run ("level 3", "finish", "crash"));
+		Assert.Contains ("Complete", Run ("level 3", "finish", "finish", "crash"));
 		Assert.False (Design ().GameCompletePanel.activeSelf);
 		var ads = Run ("wait 1");
 		Assert.Contains ("banner shown", ads);
-		Assert.Contains ("Heyzap ad shown", ads);
+		Assert.Equal (2, ads.Split ("Heyzap").Length);
 		Shows (Design ().GameCompletePanel, Design ().HUD);
 		Assert.True (Host.car.GetComponent<RCCCarControllerV2> ().stopped);
 		Assert.Equal (5, PlayerPrefs.GetInt ("levels"));
@@ -142,7 +142,7 @@ public class GameTests {
 		Assert.False (obstacle.GetComponent<Animator> ().enabled);
 		Run ("wait 0.25");
 		Assert.Equal ("Warning", renderer.material.name);
-		Run ("wait 0.25");
+		Run ("crash", "wait 0.25");
 		Assert.Equal ("Cone", renderer.material.name);
 		var output = Run ("wait 0.5", "finish", "wait 1");
 		Assert.Contains ("Heyzap ad shown", output);

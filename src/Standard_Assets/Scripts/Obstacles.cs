@@ -28,7 +28,7 @@ public class Obstacles : MonoBehaviour
 
     void OnTriggerEnter (Collider col)
     {
-        if (col.gameObject.tag == "finish" && !isgameOver) {
+        if (col.gameObject.tag == "finish" && !isgameOver && !isgameComplete) {
             isgameComplete = true;
             print ("Complete");
             Invoke ("levelComplete",1f);
@@ -37,7 +37,7 @@ public class Obstacles : MonoBehaviour
 
     void OnCollisionEnter (Collision col)
     {
-        if (col.gameObject.tag == "obstacle" && !isgameComplete) {
+        if (col.gameObject.tag == "obstacle" && !isgameComplete && !isgameOver) {
             isgameOver = true;
             Invoke ("levelFail",1f);
             materialOriginal = col.gameObject.GetComponent<Renderer> ().material;
