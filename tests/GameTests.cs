@@ -117,7 +117,7 @@ public class GameTests {
 		Assert.False (Design ().GameCompletePanel.activeSelf);
 		var ads = Run ("wait 1");
 		Assert.Contains ("banner shown", ads);
-		Assert.Equal (2, ads.Split ("Heyzap").Length);
+		Assert.Equal (2, ads.Split ("Heyzap ad shown").Length);
 		Shows (Design ().GameCompletePanel, Design ().HUD);
 		Assert.True (Host.car.GetComponent<RCCCarControllerV2> ().stopped);
 		Assert.Equal (5, PlayerPrefs.GetInt ("levels"));
