@@ -60,7 +60,7 @@ namespace UnityEngine {
 	public class GameObject {
 		public string name, tag = "Untagged";
 		public int layer;
-		public bool activeSelf { get; private set; } = true;
+		public bool activeSelf = true;
 		public Transform transform;
 		readonly List<Component> components = new ();
 		public GameObject (string name) { this.name = name; transform = AddComponent<Transform> (); Engine.objects.Add (this); }
