@@ -51,6 +51,7 @@ namespace UnityEngine {
 	}
 
 	public static class Mathf {
+		public const float Deg2Rad = MathF.PI / 180;
 		public static float Asin (float f) => MathF.Asin (f);
 		public static float Clamp (float value, float min, float max) => Math.Clamp (value, min, max);
 	}
